@@ -116,12 +116,18 @@ namespace QuasaNex.Mobile.Services
         /// <param name="currentElement">The current element.</param>
         /// <param name="triggerNextElement">if set to <c>true</c> [trigger next element].</param>
         /// <param name="isLastTooltip">if set to <c>true</c> [is last tooltip].</param>
-        public void DismissTooltip(View currentElement, bool triggerNextElement = true, bool isLastTooltip = false)
+        /// <param name="needDissmisAll">if set to <c>true</c> every shown tooltip is dismissed first.</param>
+        /// <param name="removeStep">if set to <c>true</c> the element's step leaves the tour.</param>
+        public void DismissTooltip(View currentElement, bool triggerNextElement = true, bool isLastTooltip = false, bool needDissmisAll = false, bool removeStep = false)
         {
             // Does nothing when the tour is off or already finished.
             if (!Settings.ShouldShowWalkthrough || LastTooltipHasBeenShown)
             {
                 return;
+            }
+            if (needDissmisAll)
+            {
+                DissmissAll();
             }
             // Views not registered as steps are ignored.
             var current = tooltipCollection.FirstOrDefault(e => e.Element.Equals(currentElement));
@@ -138,15 +144,19 @@ namespace QuasaNex.Mobile.Services
                 TooltipEffect.SetHasTooltip(current.Element, true);
 
             }
-            if (!triggerNextElement)
-            {
-                return;
-            }
             // The final step has no successor, which also keeps the index below within range.
-            if (tooltipCollection.Last().Equals(current))
+            if (triggerNextElement && !tooltipCollection.Last().Equals(current))
             {
-                return;
+                TriggerNext(current);
             }
+            if (removeStep)
+            {
+                tooltipCollection.Remove(current);
+            }
+        }
+
+        private void TriggerNext(TooltipDto current)
+        {
             var index = tooltipCollection.IndexOf(current);
             index = index + 1;
             // Safe to index because the last-step case returned above; the null check below only

@@ -1,4 +1,3 @@
-using Prism.Navigation;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -18,7 +17,6 @@ using QuasaNex.Mobile.Helpers;
 using QuasaNex.Mobile.ViewModels.Profile;
 using QuasaNex.Mobile.ViewModels.EventDetail;
 using QuasaNex.Mobile.Controls;
-using QuasaNex.Mobile.ViewModels.Chat;
 
 namespace QuasaNex.Mobile.ViewModels.EvenFinder
 {
@@ -235,9 +233,8 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
                         // change on every reload.
                         var naames = positions.PickRandom();
 
-                        // Longitude is passed as the first Position argument and latitude as the
-                        // second. The pin-click lookup compares against this same Position.
-                        var position = new Position(item.Longitude, item.Latitude);
+                        // The pin-click lookup compares against this same Position.
+                        var position = new Position(item.Latitude, item.Longitude);
 
                         Items.Add(new ItemListCustomModel
                         {
@@ -344,7 +341,7 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
 
             foreach (var group in groups)
             {
-                var groupArray = group as EventDetailModel[] ?? group.ToArray();
+                var groupArray = group.ToArray();
 
                 if (groupArray.Count() == 1)
                 {

@@ -18,8 +18,6 @@ using QuasaNex.Mobile.DependencyService;
 using QuasaNex.Mobile.Helpers;
 using QuasaNex.Mobile.Models;
 using QuasaNex.Mobile.Services;
-using QuasaNex.Mobile.Utils;
-using QuasaNex.Mobile.ViewModels.Events;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Image = Xamarin.Forms.Image;
@@ -232,8 +230,8 @@ namespace QuasaNex.Mobile.ViewModels.EventDetail
             string location = longitude + " " + latitude;
             // Removes any entry stored under this event id before adding, so adding again replaces
             // that entry instead of stacking a second one.
-            DependencyService.Get<IAddEventCalendarDependencyService>().DeleteEvent(eventId);
-            DependencyService.Get<IAddEventCalendarDependencyService>().AddEvent(startDate, endDate, title, location, description, eventId, 2);
+            Xamarin.Forms.DependencyService.Get<IAddEventCalendarDependencyService>().DeleteEvent(eventId);
+            Xamarin.Forms.DependencyService.Get<IAddEventCalendarDependencyService>().AddEvent(startDate, endDate, title, location, description, eventId, 2);
             await dialogService.ShowMessage(
                 translateExtension.ProvideValue("MsjCalendarTrue").ToString(),
                 TitleApplication,
@@ -314,7 +312,7 @@ namespace QuasaNex.Mobile.ViewModels.EventDetail
         {
             Geocoder geoCoder = new Geocoder();
             var position = String.Empty;
-            Position pos = new Position(double.Parse(this.Longitude), double.Parse(this.Latitude));
+            Position pos = new Position(double.Parse(this.Latitude), double.Parse(this.Longitude));
             var possibleAddresses = await geoCoder.GetAddressesForPositionAsync(pos);
             if (possibleAddresses != null)
             {
@@ -361,8 +359,8 @@ namespace QuasaNex.Mobile.ViewModels.EventDetail
         private void FillLocationMap(ItemListCustomModel itemCustomModel)
         {
             EventDetailModel data = itemCustomModel.Event;
-            _places.Add(new Places(data.Title, data.Title, new Position(data.Longitude, data.Latitude), itemCustomModel.Color));
-            RegionMap = MapSpan.FromCenterAndRadius(new Position(data.Longitude, data.Latitude), Distance.FromMeters(170));
+            _places.Add(new Places(data.Title, data.Title, new Position(data.Latitude, data.Longitude), itemCustomModel.Color));
+            RegionMap = MapSpan.FromCenterAndRadius(new Position(data.Latitude, data.Longitude), Distance.FromMeters(170));
         }
 
         public bool IsOnline()

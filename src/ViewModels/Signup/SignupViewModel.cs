@@ -12,6 +12,7 @@ using QuasaNex.Mobile.Models.Dtos.TokenAuth;
 using QuasaNex.Mobile.Models.Dtos.UserPreference;
 using QuasaNex.Mobile.Resources;
 using QuasaNex.Mobile.Services;
+using QuasaNex.Mobile.Validations;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using QuasaNex.Mobile.Helpers;
@@ -25,7 +26,7 @@ namespace QuasaNex.Mobile.ViewModels.Signup
     /// Signup screen: loads the category, audience and language choices, registers the user, signs
     /// them in, saves preferences and the chosen language, then moves to login.
     /// </summary>
-    public class SignupViewModel : BaseViewModel
+    public class SignupViewModel : ValidationViewModel
     {
         private readonly CategoryService _categoryService;
         private readonly AudienceService _audienceService;

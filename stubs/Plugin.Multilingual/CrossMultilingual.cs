@@ -1,0 +1,31 @@
+// Stand-in for the Plugin.Multilingual package, which is not served here: the device's culture
+// is the machine's culture at start, and the chosen culture becomes the process's culture.
+using System;
+using System.Globalization;
+
+namespace Plugin.Multilingual
+{
+    public static class CrossMultilingual
+    {
+        private static readonly Lazy<Multilingual> _current = new Lazy<Multilingual>(() => new Multilingual());
+
+        public static Multilingual Current => _current.Value;
+    }
+
+    public class Multilingual
+    {
+        public CultureInfo DeviceCultureInfo { get; } = CultureInfo.CurrentUICulture;
+
+        public CultureInfo CurrentCultureInfo
+        {
+            get => CultureInfo.CurrentUICulture;
+            set
+            {
+                CultureInfo.CurrentCulture = value;
+                CultureInfo.CurrentUICulture = value;
+                CultureInfo.DefaultThreadCurrentCulture = value;
+                CultureInfo.DefaultThreadCurrentUICulture = value;
+            }
+        }
+    }
+}
