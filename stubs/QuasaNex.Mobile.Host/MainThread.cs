@@ -12,6 +12,7 @@ namespace QuasaNex.Mobile.Host
             new BlockingCollection<(SendOrPostCallback, object)>();
         private readonly Thread _thread;
         private long _lastWork = Environment.TickCount64;
+        private volatile bool _running;
 
         public MainThread()
         {
@@ -30,7 +31,7 @@ namespace QuasaNex.Mobile.Host
         /// Whether nothing is queued and nothing ran for the given time.
         /// </summary>
         public bool IsQuiet(int milliseconds) =>
-            _queue.Count == 0 && Environment.TickCount64 - Interlocked.Read(ref _lastWork) >= milliseconds;
+            _queue.Count == 0 && !_running && Environment.TickCount64 - Interlocked.Read(ref _lastWork) >= milliseconds;
 
         public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
 
@@ -66,6 +67,7 @@ namespace QuasaNex.Mobile.Host
             SetSynchronizationContext(this);
             foreach (var (callback, state) in _queue.GetConsumingEnumerable())
             {
+                _running = true;
                 try
                 {
                     callback(state);
@@ -76,6 +78,7 @@ namespace QuasaNex.Mobile.Host
                     Console.Error.WriteLine($"[host] unhandled: {e}");
                 }
                 Interlocked.Exchange(ref _lastWork, Environment.TickCount64);
+                _running = false;
             }
         }
     }

@@ -22,7 +22,8 @@ namespace QuasaNex.Mobile.Host
         public const int ScreenHeight = 731;
 
         private readonly List<(string Text, Action<string> Act)> _items = new List<(string, Action<string>)>();
-        private Page _front;
+        private Page _page;
+        private Page _modal;
 
         public Phone()
         {
@@ -171,7 +172,9 @@ namespace QuasaNex.Mobile.Host
 
         /// <summary>
         /// After each work item: the page that came to the front appears, the one that left it
-        /// disappears. Headless, nothing else raises them.
+        /// disappears. Headless, nothing else raises them. Modal pages here are overlays (the
+        /// loading page, popups), drawn over the page beneath as the phone does, so that page
+        /// does not disappear under them.
         /// </summary>
         private void BringFrontPage()
         {
@@ -179,18 +182,31 @@ namespace QuasaNex.Mobile.Host
             {
                 return;
             }
-            var front = GetFrontPage();
-            if (front == _front)
+            var page = (App.MainPage as NavigationPage)?.CurrentPage ?? App.MainPage;
+            var modal = App.MainPage.Navigation.ModalStack.LastOrDefault();
+            if (page != _page)
             {
-                return;
+                _page?.SendDisappearing();
+                _page = page;
+                if (modal == null)
+                {
+                    Show(page);
+                }
             }
-            var previous = _front;
-            _front = front;
-            previous?.SendDisappearing();
+            if (modal != _modal)
+            {
+                _modal?.SendDisappearing();
+                _modal = modal;
+                Show(modal ?? page);
+            }
+        }
+
+        private void Show(Page page)
+        {
             App.MainPage.IsPlatformEnabled = true;
-            front.IsPlatformEnabled = true;
-            front.Layout(new Rectangle(0, 0, ScreenWidth, ScreenHeight));
-            front.SendAppearing();
+            page.IsPlatformEnabled = true;
+            page.Layout(new Rectangle(0, 0, ScreenWidth, ScreenHeight));
+            page.SendAppearing();
         }
 
         private void AddItem(StringBuilder text, string line, Action<string> act)
