@@ -280,6 +280,9 @@ namespace QuasaNex.Mobile.Host
                         AddItem(text, $"[row] {box}{words}", _ => list.NotifyRowTapped(index, null));
                     }
                     return;
+                case Image image when image.Source is StreamImageSource:
+                    text.AppendLine("     [image]");
+                    return;
                 case Map map:
                     if (map.VisibleRegion != null)
                     {

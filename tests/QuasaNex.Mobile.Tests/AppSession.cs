@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -21,7 +22,7 @@ namespace QuasaNex.Mobile.Tests
     /// One run of the program as a person starts it: the host's phone around the real App, against
     /// the back-end stand-in on a free loopback port. Settings live in a folder of the test run,
     /// never in the person's own settings file, and the console is read back for what the phone's
-    /// services wrote.
+    /// services and the back end wrote.
     /// </summary>
     public class AppSession
     {
@@ -34,6 +35,9 @@ namespace QuasaNex.Mobile.Tests
             var folder = Path.Combine(Path.GetTempPath(), "quasanex-tests-" + Environment.ProcessId);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
             System.Console.SetOut(TextWriter.Synchronized(_console));
+            System.Console.SetError(System.Console.Out);
+            // The phone's language is English, whatever the machine's.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
         }
 
         /// <summary>
@@ -49,7 +53,6 @@ namespace QuasaNex.Mobile.Tests
             Settings.BaseApiServer = _server.Value + "/api";
             Settings.ApiServer = _server.Value + "/api/services/app";
             Settings.ShouldAskForDemo = askForDemo;
-            Settings.ApplicationLanguage = "en";
             Environment.SetEnvironmentVariable("DEVICE_LOCATION", deviceLocation);
             WalkthroughService.Instance.RestoreLastTooltipWasShown();
             lock (_console)
