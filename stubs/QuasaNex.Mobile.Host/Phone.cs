@@ -143,6 +143,12 @@ namespace QuasaNex.Mobile.Host
                 var argument = parts[0] == "tap" ? null : parts.Length > 2 ? parts[2] : string.Empty;
                 var act = _items[index].Act;
                 MainThread.Post(_ => act(parts[0] + " " + argument), null);
+                if (parts[0] == "drag")
+                {
+                    // The finger lifts once the sheet has followed it.
+                    Settle();
+                    MainThread.Post(_ => act("release"), null);
+                }
             }
             _items.Clear();
             Settle();
@@ -298,11 +304,16 @@ namespace QuasaNex.Mobile.Host
             {
                 AddItem(text, $"[sheet] drag to move{tooltip}", command =>
                 {
-                    var dy = double.Parse(command.Substring(command.IndexOf(' ') + 1), CultureInfo.InvariantCulture);
                     var controller = (IPanGestureController)pan;
-                    controller.SendPanStarted(pannable, 1);
-                    controller.SendPan(pannable, 0, dy, 1);
-                    controller.SendPanCompleted(pannable, 1);
+                    if (command.StartsWith("drag"))
+                    {
+                        controller.SendPanStarted(pannable, 1);
+                        controller.SendPan(pannable, 0, double.Parse(command.Substring(command.IndexOf(' ') + 1), CultureInfo.InvariantCulture), 1);
+                    }
+                    else
+                    {
+                        controller.SendPanCompleted(pannable, 1);
+                    }
                 });
             }
             else if (tooltip.Length > 0)
