@@ -12,7 +12,7 @@ namespace QuasaNex.Mobile.Host
             new BlockingCollection<(SendOrPostCallback, object)>();
         private readonly Thread _thread;
         private long _lastWork = Environment.TickCount64;
-        private volatile bool _running;
+        private int _pending;
 
         public MainThread()
         {
@@ -31,9 +31,13 @@ namespace QuasaNex.Mobile.Host
         /// Whether nothing is queued and nothing ran for the given time.
         /// </summary>
         public bool IsQuiet(int milliseconds) =>
-            _queue.Count == 0 && !_running && Environment.TickCount64 - Interlocked.Read(ref _lastWork) >= milliseconds;
+            Volatile.Read(ref _pending) == 0 && Environment.TickCount64 - Interlocked.Read(ref _lastWork) >= milliseconds;
 
-        public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            Interlocked.Increment(ref _pending);
+            _queue.Add((d, state));
+        }
 
         public override void Send(SendOrPostCallback d, object state) => Invoke(() => { d(state); return true; });
 
@@ -67,7 +71,6 @@ namespace QuasaNex.Mobile.Host
             SetSynchronizationContext(this);
             foreach (var (callback, state) in _queue.GetConsumingEnumerable())
             {
-                _running = true;
                 try
                 {
                     callback(state);
@@ -78,7 +81,7 @@ namespace QuasaNex.Mobile.Host
                     Console.Error.WriteLine($"[host] unhandled: {e}");
                 }
                 Interlocked.Exchange(ref _lastWork, Environment.TickCount64);
-                _running = false;
+                Interlocked.Decrement(ref _pending);
             }
         }
     }

@@ -27,6 +27,8 @@ namespace QuasaNex.Mobile.Host
 
         public Phone()
         {
+            // Threads blocked while waiting for the app must not delay its network answers.
+            ThreadPool.SetMinThreads(32, 32);
             MainThread = new MainThread();
             MainThread.WorkDone += BringFrontPage;
         }

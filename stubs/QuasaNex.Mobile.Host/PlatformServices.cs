@@ -30,7 +30,7 @@ namespace QuasaNex.Mobile.Host
 
         public void BeginInvokeOnMainThread(Action action) => _mainThread.Post(_ => action(), null);
 
-        public Ticker CreateTicker() => new HostTicker(_mainThread);
+        public Ticker CreateTicker() => new HostTicker();
 
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
@@ -78,24 +78,31 @@ namespace QuasaNex.Mobile.Host
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
             new SizeRequest(new Size(100, 40));
 
+        /// <summary>
+        /// Xamarin.Forms keeps one ticker for the process, so it signals on the main thread of
+        /// whichever phone runs now. It ticks on a thread of its own, so a busy thread pool cannot
+        /// hold an animation back.
+        /// </summary>
         private class HostTicker : Ticker
         {
-            private readonly MainThread _mainThread;
-            private Timer _timer;
+            private readonly ManualResetEventSlim _enabled = new ManualResetEventSlim();
 
-            public HostTicker(MainThread mainThread)
+            public HostTicker()
             {
-                _mainThread = mainThread;
+                new Thread(() =>
+                {
+                    while (true)
+                    {
+                        _enabled.Wait();
+                        Thread.Sleep(16);
+                        Device.BeginInvokeOnMainThread(() => SendSignals());
+                    }
+                }) { IsBackground = true, Name = "ticker" }.Start();
             }
 
-            protected override void EnableTimer() =>
-                _timer = new Timer(_ => _mainThread.Post(__ => SendSignals(), null), null, 0, 16);
+            protected override void EnableTimer() => _enabled.Set();
 
-            protected override void DisableTimer()
-            {
-                _timer?.Dispose();
-                _timer = null;
-            }
+            protected override void DisableTimer() => _enabled.Reset();
         }
     }
 

@@ -108,6 +108,19 @@ namespace QuasaNex.Mobile.Tests
             return phone;
         }
 
+        /// <summary>
+        /// Opens a picker's popup, taps the rows and closes it with Continue.
+        /// </summary>
+        public static void Pick(Phone phone, string picker, params string[] rows)
+        {
+            phone.Tap($"[button] {picker}");
+            foreach (var row in rows)
+            {
+                phone.Tap(row);
+            }
+            phone.Tap("[button] Continue");
+        }
+
         private static string StartServer()
         {
             var app = QuasaNex.Api.Program.Create(new[] { "--urls", "http://127.0.0.1:0" });

@@ -13,15 +13,6 @@ namespace QuasaNex.Mobile.Tests
 {
     public class ProfileTests
     {
-        private static void Pick(Phone phone, string picker, params string[] rows)
-        {
-            phone.Tap($"[button] {picker}");
-            foreach (var row in rows)
-            {
-                phone.Tap(row);
-            }
-            phone.Tap("[button] Continue");
-        }
 
         [Fact]
         public void SaveSendsNameAndPreferencesThenOpensTheEventFinder()
@@ -30,8 +21,8 @@ namespace QuasaNex.Mobile.Tests
             var phone = session.LogIn(AppSession.Register("Rosa", "Gil"));
             Assert.Contains("[entry] Surname: Gil", phone.Render());
             phone.Type("[entry] Name", "Rosalia");
-            Pick(phone, "Audiences", "Students");
-            Pick(phone, "Categories", "Culture", "Food");
+            AppSession.Pick(phone, "Audiences", "Students");
+            AppSession.Pick(phone, "Categories", "Culture", "Food");
 
             phone.Tap("[button] Save");
 
@@ -66,9 +57,9 @@ namespace QuasaNex.Mobile.Tests
         {
             var phone = new AppSession().LogIn(AppSession.Register());
             var oldPage = phone.FrontPage;
-            Pick(phone, "Language", "Español");
-            Pick(phone, "Audiences", "Adults");
-            Pick(phone, "Categories", "Music");
+            AppSession.Pick(phone, "Language", "Español");
+            AppSession.Pick(phone, "Audiences", "Adults");
+            AppSession.Pick(phone, "Categories", "Music");
 
             phone.Tap("[button] Save");
 

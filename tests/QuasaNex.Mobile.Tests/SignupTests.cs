@@ -30,15 +30,6 @@ namespace QuasaNex.Mobile.Tests
             phone.Type("[entry] Confirm password", confirmation);
         }
 
-        private static void Pick(Phone phone, string picker, params string[] rows)
-        {
-            phone.Tap($"[button] {picker}");
-            foreach (var row in rows)
-            {
-                phone.Tap(row);
-            }
-            phone.Tap("[button] Continue");
-        }
 
         [Fact]
         public async System.Threading.Tasks.Task SignupCreatesTheAccountSavesPreferencesAndReturnsToLogin()
@@ -49,9 +40,9 @@ namespace QuasaNex.Mobile.Tests
             Assert.Equal(new[] { 2, 3, 4 }, new[] { signup.Languages.Count, signup.Audiences.Count, signup.Categories.Count });
             var email = $"eva.{System.Guid.NewGuid():N}@mail.example";
             Fill(phone, email);
-            Pick(phone, "Language", "Español");
-            Pick(phone, "Audiences", "Adults");
-            Pick(phone, "Categories", "Music", "Food");
+            AppSession.Pick(phone, "Language", "Español");
+            AppSession.Pick(phone, "Audiences", "Adults");
+            AppSession.Pick(phone, "Categories", "Music", "Food");
 
             phone.Tap("[button] Sign up");
 
@@ -90,9 +81,9 @@ namespace QuasaNex.Mobile.Tests
         {
             var phone = OpenSignup(new AppSession());
             Fill(phone, AppSession.Register());
-            Pick(phone, "Language", "English");
-            Pick(phone, "Audiences", "Families");
-            Pick(phone, "Categories", "Sports");
+            AppSession.Pick(phone, "Language", "English");
+            AppSession.Pick(phone, "Audiences", "Families");
+            AppSession.Pick(phone, "Categories", "Sports");
 
             phone.Tap("[button] Sign up");
 
@@ -130,7 +121,7 @@ namespace QuasaNex.Mobile.Tests
             Assert.IsType<SignupPage>(phone.FrontPage);
             Assert.Equal(new[] { 1, 3 }, signup.Audiences.GetSelectedItems());
 
-            Pick(phone, "Language", "English", "Español");
+            AppSession.Pick(phone, "Language", "English", "Español");
             phone.Tap("[button] Language");
             Assert.DoesNotContain("Select all", phone.Render());
             Assert.Equal(new[] { 2 }, signup.Languages.GetSelectedItems());

@@ -15,12 +15,6 @@ namespace QuasaNex.Mobile.Tests
         private static string Tooltip(Phone phone) =>
             phone.Render().Split('\n').SingleOrDefault(l => l.Contains("<< tooltip:"))?.Trim();
 
-        private static void Pick(Phone phone, string picker, string row)
-        {
-            phone.Tap($"[button] {picker}");
-            phone.Tap(row);
-            phone.Tap("[button] Continue");
-        }
 
         [Fact]
         public void TheTourShowsEachTooltipAsItsElementIsUsed()
@@ -35,9 +29,9 @@ namespace QuasaNex.Mobile.Tests
             phone.Tap("[button] Language");
             phone.Tap("[button] Continue");
             Assert.EndsWith("[button] Audiences   << tooltip: Choose who the events are for", Tooltip(phone));
-            Pick(phone, "Audiences", "Adults");
+            AppSession.Pick(phone, "Audiences", "Adults");
             Assert.Contains("[button] Categories", Tooltip(phone));
-            Pick(phone, "Categories", "Food");
+            AppSession.Pick(phone, "Categories", "Food");
             Assert.Contains("[button] Save", Tooltip(phone));
 
             phone.Tap("[button] Save");
