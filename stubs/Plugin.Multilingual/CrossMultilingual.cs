@@ -16,11 +16,18 @@ namespace Plugin.Multilingual
     {
         public CultureInfo DeviceCultureInfo { get; } = CultureInfo.CurrentUICulture;
 
+        private CultureInfo _currentCultureInfo = CultureInfo.CurrentUICulture;
+
+        /// <summary>
+        /// The app's culture, kept here as well: the process's culture follows an async flow, so
+        /// other flows would not see it.
+        /// </summary>
         public CultureInfo CurrentCultureInfo
         {
-            get => CultureInfo.CurrentUICulture;
+            get => _currentCultureInfo;
             set
             {
+                _currentCultureInfo = value;
                 CultureInfo.CurrentCulture = value;
                 CultureInfo.CurrentUICulture = value;
                 CultureInfo.DefaultThreadCurrentCulture = value;
