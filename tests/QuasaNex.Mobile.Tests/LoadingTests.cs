@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using QuasaNex.Mobile.Controls;
 using QuasaNex.Mobile.Views.EventFinder;
@@ -12,11 +13,9 @@ namespace QuasaNex.Mobile.Tests
         public void TheLoadingPageIsInFrontWhileTheAppWorksAndGoneAfter()
         {
             var phone = new AppSession().LogIn(AppSession.Register());
-            var map = phone.Find("[toolbar] map");
-            phone.Render();
-
-            // Taps without waiting for the app to settle, to look at the screen meanwhile.
-            phone.MainThread.Post(_ => ((Xamarin.Forms.IMenuItemController)phone.FrontPage.ToolbarItems[0]).Activate(), null);
+            // Taps the toolbar's map without waiting for the app to settle, to look at the screen meanwhile.
+            var map = phone.FrontPage.ToolbarItems.Single(t => t.Name == "map");
+            phone.MainThread.Post(_ => ((Xamarin.Forms.IMenuItemController)map).Activate(), null);
             var seen = false;
             var clock = Stopwatch.StartNew();
             while (!seen && clock.ElapsedMilliseconds < 5000)
@@ -27,7 +26,6 @@ namespace QuasaNex.Mobile.Tests
             phone.Settle();
 
             Assert.True(seen);
-            Assert.Equal(1, map);
             Assert.IsType<EventFinderPage>(phone.FrontPage);
             Assert.Empty(phone.App.MainPage.Navigation.ModalStack);
         }
