@@ -143,7 +143,11 @@ namespace QuasaNex.Mobile.Host
                 }
                 var index = int.Parse(parts[1], CultureInfo.InvariantCulture) - 1;
                 var argument = parts[0] == "tap" ? null : parts.Length > 2 ? parts[2] : string.Empty;
-                var act = _items[index].Act;
+                var (text, act) = _items[index];
+                if (parts[0] == "drag" && !text.StartsWith("[sheet]"))
+                {
+                    throw new ArgumentException($"{index + 1} cannot be dragged: {text}");
+                }
                 MainThread.Post(_ => act(parts[0] + " " + argument), null);
                 if (parts[0] == "drag")
                 {
