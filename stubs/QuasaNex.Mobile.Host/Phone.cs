@@ -308,7 +308,8 @@ namespace QuasaNex.Mobile.Host
             }
             if (element is View pannable && pannable.GestureRecognizers.OfType<PanGestureRecognizer>().FirstOrDefault() is PanGestureRecognizer pan)
             {
-                AddItem(text, $"[sheet] drag to move{tooltip}", command =>
+                var place = pannable.TranslationY < 0 ? $"raised {(-pannable.TranslationY).ToString("0.#", CultureInfo.InvariantCulture)}" : "at rest";
+                AddItem(text, $"[sheet] drag to move ({place}){tooltip}", command =>
                 {
                     var controller = (IPanGestureController)pan;
                     if (command.StartsWith("drag"))

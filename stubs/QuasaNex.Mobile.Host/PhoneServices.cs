@@ -28,6 +28,7 @@ namespace QuasaNex.Mobile.Host
                 return;
             }
             IsShown = true;
+            Console.WriteLine("[loading] shown");
             Application.Current.MainPage.Navigation.PushModalAsync(_page, false);
         }
 
@@ -38,6 +39,7 @@ namespace QuasaNex.Mobile.Host
                 return;
             }
             IsShown = false;
+            Console.WriteLine("[loading] hidden");
             if (Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() == _page)
             {
                 Application.Current.MainPage.Navigation.PopModalAsync(false);

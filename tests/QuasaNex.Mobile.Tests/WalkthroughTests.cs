@@ -37,7 +37,7 @@ namespace QuasaNex.Mobile.Tests
             phone.Tap("[button] Save");
 
             Assert.IsType<EventFinderPage>(phone.FrontPage);
-            Assert.EndsWith("[sheet] drag to move   << tooltip: Swipe the panel up to see the search", Tooltip(phone));
+            Assert.EndsWith("[sheet] drag to move (at rest)   << tooltip: Swipe the panel up to see the search", Tooltip(phone));
             phone.Do($"drag {phone.Find("[sheet]")} -400");
             Assert.Contains("[entry] Location", Tooltip(phone));
             phone.Type("[entry] Location", "Madrid");
