@@ -16,7 +16,8 @@ namespace QuasaNex.Mobile.Controls
                                 returnType: typeof(string),
                                 declaringType: typeof(CustomMultiselect),
                                 defaultValue: string.Empty,
-                                defaultBindingMode: BindingMode.OneWay);
+                                defaultBindingMode: BindingMode.OneWay,
+                                propertyChanged: OnToolTipTextChanged);
         public string TooltipText
         {
             get => (string)GetValue(TooltipTextProperty);

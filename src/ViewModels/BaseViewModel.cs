@@ -187,19 +187,26 @@ namespace QuasaNex.Mobile.ViewModels
 				var location = await Xamarin.Essentials.Geolocation.GetLastKnownLocationAsync();
 				if (location != null)
 				{
-					// Set only once a fix exists, so the overlay covers the geocoding calls.
+					// Set only once a fix exists, so the overlay covers the geocoding calls; it is
+					// taken away again even when a geocoding call throws.
 					IsBusy = true;
-					var placemarks = await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude);
-					Settings.UserLatitude = location.Latitude;
-					Settings.UserLongitude = location.Longitude;
-					var addresses = await new Geocoder().GetAddressesForPositionAsync(new Point(location.Latitude, location.Longitude));
-					if (addresses != null)
+					try
 					{
-						// An empty address list stores null here.
-						Settings.UserAddress = addresses.FirstOrDefault();
+						var placemarks = await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude);
+						Settings.UserLatitude = location.Latitude;
+						Settings.UserLongitude = location.Longitude;
+						var addresses = await new Geocoder().GetAddressesForPositionAsync(new Point(location.Latitude, location.Longitude));
+						if (addresses != null)
+						{
+							// An empty address list stores null here.
+							Settings.UserAddress = addresses.FirstOrDefault();
 
+						}
 					}
-					IsBusy = false;
+					finally
+					{
+						IsBusy = false;
+					}
 				}
 			}
 			catch (FeatureNotSupportedException fnsEx)

@@ -48,6 +48,23 @@ namespace QuasaNex.Mobile.Tests
 
             phone.Set("[date]", DateTime.Today.AddDays(5).ToString("yyyy-MM-dd"));
             Assert.Empty(Pins(phone));
+
+            phone.Set("[date]", DateTime.Today.ToString("yyyy-MM-dd"));
+            Assert.NotEmpty(Pins(phone));
+            phone.Set("[date]", DateTime.Today.AddMonths(1).ToString("yyyy-MM-dd"));
+            Assert.Empty(Pins(phone));
+        }
+
+        [Fact]
+        public void AnAddressWithNoMatchKeepsTheLastPlace()
+        {
+            var phone = OpenEventFinder(new AppSession());
+            phone.Type("[entry] Location", "Mexico City");
+
+            phone.Type("[entry] Location", "Atlantis");
+
+            Assert.Equal(new[] { "Ballet Folklorico", "Coyoacan craft market", "Mariachi at the Zocalo" }, Pins(phone));
+            Assert.Equal(19.4326, Map(phone).VisibleRegion.Center.Latitude);
         }
 
         [Fact]

@@ -77,6 +77,23 @@ namespace QuasaNex.Mobile.Tests
         }
 
         [Fact]
+        public void PickersThatFailedToLoadOpenEmptyAndAskForAChoice()
+        {
+            var session = new AppSession();
+            Settings.ApiServer = AppSession.Server + "/unreachable";
+            var phone = OpenSignup(session);
+            Fill(phone, "eva@mail.example");
+
+            AppSession.Pick(phone, "Audiences");
+            phone.Tap("[button] Sign up");
+
+            var page = phone.FrontPage;
+            Assert.IsType<SignupPage>(page);
+            Assert.Equal("Choose at least one option", LoginTests.Label(page, "Signup_AudiencesError"));
+            Assert.Equal("Choose at least one option", LoginTests.Label(page, "Signup_LanguagesError"));
+        }
+
+        [Fact]
         public void AnEmailAlreadyRegisteredIsRefused()
         {
             var phone = OpenSignup(new AppSession());

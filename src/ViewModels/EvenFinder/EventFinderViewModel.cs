@@ -214,7 +214,7 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
                 var eventFinderModel = new EventFinderModel
                 {
                     MilesAround = MilesValue,
-                    StartDate = DatePickerWhen.Day == DateTime.Now.Day ? DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd") : DatePickerWhen.ToString("yyyy-MM-dd"),
+                    StartDate = DatePickerWhen.Date == DateTime.Now.Date ? DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd") : DatePickerWhen.ToString("yyyy-MM-dd"),
                     Latitude = Settings.UserLatitude,
                     Longitude = Settings.UserLongitude
                 };
@@ -314,9 +314,8 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
                 var address = Location;
                 var geoCoder = new Geocoder();
                 var approximateLocations = await geoCoder.GetPositionsForAddressAsync(address);
-                // Only a null result is checked. An empty list gives a default position, and its
-                // zero coordinates are then stored.
-                if (approximateLocations != null)
+                // An address with no match keeps the coordinates stored before.
+                if (approximateLocations != null && approximateLocations.Any())
                 {
                     var position = approximateLocations.FirstOrDefault();
                     Settings.UserLongitude = position.Longitude;

@@ -116,12 +116,11 @@ namespace QuasaNex.Mobile.ViewModels.EventDetail
                     if (httpResponse.StatusCode == HttpStatusCode.OK)
                     {
                         byte[] resultBytes = await httpResponse.Content.ReadAsByteArrayAsync();
-                        // The factory returns this same MemoryStream on every call instead of
-                        // opening a fresh one.
-                        System.IO.Stream stream = new System.IO.MemoryStream(resultBytes);
+                        // The factory opens a fresh MemoryStream on every call, so a reload reads
+                        // the whole image again.
                         EventImage = new Image
                         {
-                            Source = ImageSource.FromStream(() => stream),
+                            Source = ImageSource.FromStream(() => new System.IO.MemoryStream(resultBytes)),
                         };
                         ImageVisible = true;
                     }
@@ -302,7 +301,7 @@ namespace QuasaNex.Mobile.ViewModels.EventDetail
                     break;
                 case Device.iOS:
                     url = Settings.BaseAppleMapsUrl;
-                    uri = url + origin + "&saddr=" + destination;
+                    uri = url + destination + "&saddr=" + origin;
                     break;
             }
             return uri;

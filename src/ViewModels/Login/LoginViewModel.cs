@@ -93,14 +93,12 @@ namespace QuasaNex.Mobile.ViewModels.Login
                         Settings.ApiAuthToken = auth.AccessToken;
                         Settings.UserId = auth.UserId;
                         Settings.FullName = auth.FullName;/*Usuario guardado*/
-                        // A language is chosen only when none is stored yet. Devices whose culture
-                        // display name is exactly one of the two English names get "en"; every
-                        // other culture gets "es-MX". The match depends on the display name text
-                        // of the current culture.
+                        // A language is chosen only when none is stored yet. Devices with any
+                        // English culture get "en"; every other culture gets "es-MX".
                         if (string.IsNullOrEmpty(Helpers.Settings.ApplicationLanguage))
                         {
                             var culture = Plugin.Multilingual.CrossMultilingual.Current.CurrentCultureInfo;
-                            if (culture.DisplayName.Equals("English (United States)") || culture.DisplayName.Equals("English"))
+                            if (culture.TwoLetterISOLanguageName == "en")
                             {
                                 Helpers.Settings.ApplicationLanguage = "en";
                             }

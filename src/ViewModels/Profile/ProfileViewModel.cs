@@ -43,9 +43,9 @@ namespace QuasaNex.Mobile.ViewModels.Profile
         private bool _updateLanguage;
 
         public Models.Profile ProfileModel { get; set; } = new Models.Profile();
-        private ListPopUpItemControModel _categories;
-        private ListPopUpItemControModel _audiences;
-        private ListPopUpItemControModel _languages;
+        private ListPopUpItemControModel _categories = new ListPopUpItemControModel();
+        private ListPopUpItemControModel _audiences = new ListPopUpItemControModel();
+        private ListPopUpItemControModel _languages = new ListPopUpItemControModel();
 
         private List<LanguageInput> _serverLanguages;
 

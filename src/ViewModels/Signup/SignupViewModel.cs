@@ -89,21 +89,21 @@ namespace QuasaNex.Mobile.ViewModels.Signup
             set { SetObservableProperty(ref _confirmPassword, value); }
         }
 
-        private ListPopUpItemControModel _categories;
+        private ListPopUpItemControModel _categories = new ListPopUpItemControModel();
         public ListPopUpItemControModel Categories
         {
             get { return _categories; }
             set { SetObservableProperty(ref _categories, value); }
         }
 
-        private ListPopUpItemControModel _audiences;
+        private ListPopUpItemControModel _audiences = new ListPopUpItemControModel();
         public ListPopUpItemControModel Audiences
         {
             get { return _audiences; }
             set { SetObservableProperty(ref _audiences, value); }
         }
 
-        private ListPopUpItemControModel _languages;
+        private ListPopUpItemControModel _languages = new ListPopUpItemControModel();
         public ListPopUpItemControModel Languages
         {
             get { return _languages; }
@@ -218,7 +218,7 @@ namespace QuasaNex.Mobile.ViewModels.Signup
 
         /// <summary>
         /// Fills the three pickers from the server. If one call fails, the pickers after it stay
-        /// null and registering later fails inside the try block.
+        /// empty and registering asks for a choice in each of them.
         /// </summary>
         public override async Task Init()
         {
