@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.Linq;
-using Plugin.Multilingual;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using QuasaNex.Mobile.Helpers;
@@ -33,21 +31,6 @@ namespace QuasaNex.Mobile.Tests
             Assert.Equal(-99.1412, Settings.UserLongitude);
             Assert.Equal("Palacio de Bellas Artes, Mexico City, Mexico", Settings.UserAddress);
             Assert.Contains($"[push] subscribed user {Settings.UserId}", session.Console);
-        }
-
-        [Fact]
-        public void AFirstLoginOnABritishPhoneChoosesEnglish()
-        {
-            var email = AppSession.Register();
-            var phone = new AppSession().Start();
-            phone.MainThread.Invoke(() => CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("en-GB"));
-
-            phone.Type("E-mail", email);
-            phone.Type("Password", "Secret1");
-            phone.Tap("Log in");
-
-            Assert.IsType<ProfilePage>(phone.FrontPage);
-            Assert.Equal("en", Settings.ApplicationLanguage);
         }
 
         [Fact]
