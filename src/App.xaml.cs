@@ -60,8 +60,8 @@ namespace QuasaNex.Mobile
 
         public void StartOnMainPage()
         {
-            var mapPage = new ProfilePage();
-            var navigationPage = new NavigationPage(mapPage)
+            var profilePage = new ProfilePage();
+            var navigationPage = new NavigationPage(profilePage)
             {
                 BarBackgroundColor = Color.White,
                 BarTextColor = Color.Black
@@ -73,10 +73,10 @@ namespace QuasaNex.Mobile
             Kernel = new StandardKernel(new Ninject.NinjectSettings() { LoadExtensions = false }, new QuasaNexCoreModule(), new QuasaNexNavModule(navigationPage.Navigation));
             navigationPage.BindingContext = Kernel.Get<ProfileViewModel>();
 
-            var mapView = (navigationPage.BindingContext as ProfileViewModel);
+            var profileView = (navigationPage.BindingContext as ProfileViewModel);
             // Page is set only after the view model is resolved, so its constructor cannot use
             // Page.
-            mapView.Page = mapPage;
+            profileView.Page = profilePage;
 
             MainPage = navigationPage;
         }

@@ -148,8 +148,8 @@ namespace QuasaNex.Mobile.Controls
             // re-enabled once the push completes, not when the popup closes.
             MultiselectButton.IsEnabled = false;
             // The colour is passed as its enum name, the same key used for the palette lookup.
-            CustomPupUp c = new CustomPupUp(ItemSource, MultiselectButton, Color.ToString(), IsOnlyOneAllowed);
-            await PopupNavigation.Instance.PushAsync(c, true);
+            CustomPupUp popup = new CustomPupUp(ItemSource, MultiselectButton, Color.ToString(), IsOnlyOneAllowed);
+            await PopupNavigation.Instance.PushAsync(popup, true);
             MultiselectButton.IsEnabled = true;
         }
     }

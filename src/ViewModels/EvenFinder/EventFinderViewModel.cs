@@ -225,13 +225,13 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
                 // all markers.
                 if (eventFinder != null && eventFinder.Items.Count > 0)
                 {
-                    var positions = Enum.GetNames(typeof(GlobalStyles.MainColors));
+                    var colorNames = Enum.GetNames(typeof(GlobalStyles.MainColors));
 
                     foreach (var item in DisperseOverlapedEvents(eventFinder.Items))
                     {
                         // Each marker gets a random name from the MainColors enum, so colors
                         // change on every reload.
-                        var naames = positions.PickRandom();
+                        var colorName = colorNames.PickRandom();
 
                         // The pin-click lookup compares against this same Position.
                         var position = new Position(item.Latitude, item.Longitude);
@@ -239,11 +239,11 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
                         Items.Add(new ItemListCustomModel
                         {
                             Event = item,
-                            Color = naames,
+                            Color = colorName,
                             Positions = position
                         });
 
-                        var place = new Places(item.Title, item.Description, position, naames);
+                        var place = new Places(item.Title, item.Description, position, colorName);
 
                         _places.Add(place);
                     };
@@ -456,7 +456,7 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
         });
 
         public ICommand AdvertiserCommand => _advertiserCommand
-            ?? (_advertiserCommand = new Command(async (async) =>
+            ?? (_advertiserCommand = new Command(async _ =>
             {
                 var ad = await _dialogService.ShowMessage(TranslateService.ProvideValue("Advertisemsj").ToString(),
                     TranslateService.ProvideValue("Title").ToString(),

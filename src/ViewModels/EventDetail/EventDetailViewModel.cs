@@ -178,10 +178,10 @@ namespace QuasaNex.Mobile.ViewModels.EventDetail
                     var dict = await CrossPermissions.Current.RequestPermissionsAsync(permission);
                     // The result is keyed by permission, so the entry is read back with the same
                     // Calendar value that was requested.
-                    var status1 = dict[permission];
+                    var requestedStatus = dict[permission];
                     // Every result except Denied goes on to the confirmation dialog, not only
                     // Granted.
-                    if (status1 != PermissionStatus.Denied)
+                    if (requestedStatus != PermissionStatus.Denied)
                     {
                         var result = await dialogService.ShowMessage(
                             translateExtension.ProvideValue("MsjCalendarPermissions").ToString(),

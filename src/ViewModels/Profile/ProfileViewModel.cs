@@ -302,7 +302,7 @@ namespace QuasaNex.Mobile.ViewModels.Profile
         /// The link opens only if the user confirms the dialog and the device is online. There is
         /// no try/catch here, so a missing or malformed BaseAdvertiseUrl throws out of the command.
         /// </summary>
-        public ICommand AdvertiserCommand => _advertiserCommand ?? (_advertiserCommand = new Command(async async =>
+        public ICommand AdvertiserCommand => _advertiserCommand ?? (_advertiserCommand = new Command(async _ =>
        {
            if (!await _dialogService.ShowMessage(TranslateService.ProvideValue("Advertisemsj").ToString(),
                         TranslateService.ProvideValue("Title").ToString(),
