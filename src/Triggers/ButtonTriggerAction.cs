@@ -18,10 +18,9 @@ namespace QuasaNex.Mobile.Triggers
 
                 if (btn == null)
                     return;
-                var customButtonBackgroundColor = BackgroundColor;
                 // Background and border get the same color, so the border blends into the fill.
-                btn.CustomBackgroundColor = customButtonBackgroundColor;
-                btn.CustomBorderColor = customButtonBackgroundColor;
+                btn.CustomBackgroundColor = BackgroundColor;
+                btn.CustomBorderColor = BackgroundColor;
             
         }
     }

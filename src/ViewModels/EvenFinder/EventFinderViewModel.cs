@@ -311,9 +311,8 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
         {
             try
             {
-                var address = Location;
                 var geoCoder = new Geocoder();
-                var approximateLocations = await geoCoder.GetPositionsForAddressAsync(address);
+                var approximateLocations = await geoCoder.GetPositionsForAddressAsync(Location);
                 // An address with no match keeps the coordinates stored before.
                 if (approximateLocations != null && approximateLocations.Any())
                 {
@@ -348,9 +347,7 @@ namespace QuasaNex.Mobile.ViewModels.EvenFinder
                 }
                 else
                 {
-                    var groupItems = groupArray.ToArray();
-
-                    DisperseGrouppedEvents(groupItems);
+                    DisperseGrouppedEvents(groupArray);
 
                     // The group is added only after dispersal has modified its members, so the
                     // result holds the shifted coordinates.
